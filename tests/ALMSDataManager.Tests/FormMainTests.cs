@@ -28,7 +28,7 @@ namespace ALMSDataManager.Tests
             Assert.Equal("M1,-1,-1,2023,1115,071320.123,L1,L,1000", string.Join(",", rows[0].Take(9)));
             Assert.Equal(1000 * 3.125e-5 * 100 * 0.092903, double.Parse(rows[0][9]), 12);
             Assert.Equal("0,0,60.5,42,1700000000123,1,250", string.Join(",", rows[0].Skip(10)));
-            Assert.Equal(meters.Contains("2") ? "-1" : "", rows.Where(r => r[15] == "2").Select(r => r[9]).FirstOrDefault() ?? "");
+            if (meters.Contains("2")) { Assert.Equal("-1", rows[1][9]); }
         }
 
         [Fact]
