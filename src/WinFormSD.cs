@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Windows.Forms;
@@ -49,19 +50,32 @@ namespace ALMSDataManager
         {
             if (bConnection.Text == "Connect")
             {
-                _serialPort.PortName = cbCOM.SelectedValue.ToString();
-                _serialPort.BaudRate = 115200;
-                _serialPort.ReadTimeout = 15000; // Set the read timeout to 15 seconds
-                _serialPort.WriteTimeout = 15000; // Set the write timeout to 15 seconds
-                _serialPort.Open();
-
-                if (_serialPort.IsOpen)
+                try
                 {
-                    pbConnection.Visible = true;
-                    bConnection.Text = "Disconnect";
-                    ListFiles(false);
-                }
+                    _serialPort.PortName = cbCOM.SelectedValue.ToString();
+                    _serialPort.BaudRate = 115200;
+                    _serialPort.ReadTimeout = 15000; // Set the read timeout to 15 seconds
+                    _serialPort.WriteTimeout = 15000; // Set the write timeout to 15 seconds
+                    _serialPort.Open();
 
+                    if (_serialPort.IsOpen)
+                    {
+                        pbConnection.Visible = true;
+                        bConnection.Text = "Disconnect";
+                        ListFiles(false);
+                    }
+
+                }
+                catch (Exception)
+                {
+                    if (_serialPort.IsOpen)
+                    {
+                        _serialPort.Close();
+                    }
+                    pbConnection.Visible = false;
+                    bConnection.Text = "Connect";
+                    MessageBox.Show("Failed to connect!", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                }
             }
             else
             {
@@ -361,11 +375,11 @@ namespace ALMSDataManager
                 string minute = dt.Minute.ToString();
                 string second = dt.Second.ToString();
                 string milsec = dt.Millisecond.ToString();
-                string time = hour.PadLeft(2, '0') + minute.PadLeft(2, '0') + second.PadLeft(2, '0') + "." + milsec.PadLeft(2, '0');
+                string time = hour.PadLeft(2, '0') + minute.PadLeft(2, '0') + second.PadLeft(2, '0') + "." + milsec.PadLeft(3, '0');
                 int dur = int.Parse(values[7]);
-                double lat = Convert.ToDouble(values[12]);
-                double lon = Convert.ToDouble(values[13]);
-                double speed = Convert.ToDouble(values[14]);
+                double lat = Convert.ToDouble(values[12], CultureInfo.InvariantCulture);
+                double lon = Convert.ToDouble(values[13], CultureInfo.InvariantCulture);
+                double speed = Convert.ToDouble(values[14], CultureInfo.InvariantCulture);
                 int dmi = Convert.ToInt32(values[15]);
 
                 int[] pos = new int[2];
@@ -382,9 +396,9 @@ namespace ALMSDataManager
                     {// Preserve all lines include -999 value
                         // for surveyor use to locate LED lights
 
-                        convertedLine = mID + ",-1,-1," + yyyy + "," + yyyymmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString() + "," +
-                            pos[0].ToString() + "," + pos[1].ToString() + "," +
-                            speed.ToString() + "," + dmi.ToString() + "," + utcMilSec.ToString()
+                        convertedLine = mID + ",-1,-1," + yyyy + "," + yyyymmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString(CultureInfo.InvariantCulture) + "," +
+                            lat.ToString(CultureInfo.InvariantCulture) + "," + lon.ToString(CultureInfo.InvariantCulture) + "," +
+                            speed.ToString(CultureInfo.InvariantCulture) + "," + dmi.ToString() + "," + utcMilSec.ToString()
                             + "," + (i - 7).ToString() + "," + lvlLMAX.ToString();
 
                         convertedLines.Add(convertedLine);
@@ -395,9 +409,9 @@ namespace ALMSDataManager
                     {
                         if (fc >= 0)
                         {
-                            convertedLine = mID + ",-1,-1," + yyyy + "," + yyyymmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString() + "," +
-                                pos[0].ToString() + "," + pos[1].ToString() + "," +
-                                speed.ToString() + "," + dmi.ToString() + "," + utcMilSec.ToString()
+                            convertedLine = mID + ",-1,-1," + yyyy + "," + yyyymmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString(CultureInfo.InvariantCulture) + "," +
+                                lat.ToString(CultureInfo.InvariantCulture) + "," + lon.ToString(CultureInfo.InvariantCulture) + "," +
+                                speed.ToString(CultureInfo.InvariantCulture) + "," + dmi.ToString() + "," + utcMilSec.ToString()
                                 + "," + (i - 7).ToString() + "," + lvlLMAX.ToString();
                             convertedLines.Add(convertedLine);
                         }
@@ -451,12 +465,16 @@ namespace ALMSDataManager
                                 TimeZoneInfo tzi = (TimeZoneInfo)Convert.ChangeType(cbTimeZone.SelectedItem, typeof(TimeZoneInfo));
 
                                 lStatus.Text = "Converting  " + fileName;
-                                DataConvert(outputFile, outputFolder, tzi, cbKeep.Checked);
+                                if (!DataConvert(outputFile, outputFolder, tzi, cbKeep.Checked))
+                                {
+                                    MessageBox.Show("Error in converting " + fileName, "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                                }
                             }
                         }
                         else
                         {
                             lStatus.Text = "Error in writting  " + outputFile;
+                            MessageBox.Show(lStatus.Text, "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                         }
 
                     }
@@ -491,7 +509,14 @@ namespace ALMSDataManager
 
         private void bSysInfo_Click(object sender, EventArgs e)
         {
-            DisplayInfo();
+            if (_serialPort.IsOpen)
+            {
+                DisplayInfo();
+            }
+            else
+            {
+                MessageBox.Show("Not connected to a device!", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
         }
 
         private void bReset_Click(object sender, EventArgs e)
@@ -545,7 +570,11 @@ namespace ALMSDataManager
 
         private void bDelete_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show("Are you sure to delete selected files?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+            if (!_serialPort.IsOpen)
+            {
+                MessageBox.Show("Not connected to a device!", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+            else if (MessageBox.Show("Are you sure to delete selected files?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
             {
                 foreach (var item in clbFile.CheckedItems)
                 {

@@ -21,9 +21,14 @@ namespace ALMSDataManager.Tests
         void Start(params string[] files)
         {
             foreach (var file in files) { File.WriteAllText(Path.Combine(card, file), FormMainTests.Raw + "\r\n"); }
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AlmsDevice.exe");
+            Link("mono " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AlmsDevice.exe") + " " + card);
+        }
+
+        // Runs the command as the device's end of the line.
+        void Link(string command)
+        {
             File.Delete(Port);
-            device = Process.Start(new ProcessStartInfo("socat", "PTY,link=" + Port + ",raw,echo=0 \"EXEC:mono " + exe + " " + card + "\"") { UseShellExecute = false });
+            device = Process.Start(new ProcessStartInfo("socat", "PTY,link=" + Port + ",raw,echo=0 \"EXEC:" + command + "\"") { UseShellExecute = false });
             for (int i = 0; i < 100 && !File.Exists(Port); i++) { Thread.Sleep(50); }
         }
 
@@ -68,6 +73,19 @@ namespace ALMSDataManager.Tests
             Ui.Run(form => Assert.Equal(new[] { "Warning: No file exists on SD card!" }, Connect(form)));
         }
 
+        [Fact]
+        public void ConnectToADeviceThatDoesNotAnswerFailsAndClosesThePort()
+        {
+            Link("sleep 60");
+            Ui.Run(form =>
+            {
+                Assert.Equal(new[] { ": Failed to connect!" }, Connect(form)); // after the 15 s read timeout
+                Assert.Equal("Connect", Ui.Get<Button>(form, "bConnection").Text);
+                Assert.False(Ui.Get<PictureBox>(form, "pbConnection").Visible);
+                Assert.False(Ui.Get<SerialPort>(form, "_serialPort").IsOpen);
+            });
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -89,6 +107,23 @@ namespace ALMSDataManager.Tests
             var csv = Path.Combine(output, "RUN1.csv");
             if (downloadOnly) { Assert.False(File.Exists(csv)); }
             else { FormMainTests.AssertConverted(csv, "1,2,3,4"); }
+        }
+
+        [Fact]
+        public void DownloadReportsFilesItCannotWriteOrConvert()
+        {
+            Start("BAD.TXT", "RUN1.TXT");
+            File.WriteAllText(Path.Combine(card, "BAD.TXT"), FormMainTests.Raw.Replace("1000,", "x,") + "\r\n");
+            var output = FormMainTests.NewFolder();
+            Directory.CreateDirectory(Path.Combine(output, "RUN1.TXT")); // a folder of that name is in the way
+            Ui.Run(form =>
+            {
+                Connect(form);
+                Ui.SelectTimeZone(form, "Asia/Tokyo");
+                Ui.Click(form, "bSelectAll");
+                Assert.Equal(new[] { ": Error in converting BAD.TXT", ": Error in writting  " + Path.Combine(output, "RUN1.TXT"), ": Downloaded selected files to " + output },
+                    Ui.Click(form, "bDownload", Ui.Choose(output)).Skip(1));
+            });
         }
 
         [Fact]

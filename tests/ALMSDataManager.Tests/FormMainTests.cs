@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -10,7 +12,7 @@ namespace ALMSDataManager.Tests
     public class FormMainTests
     {
         // MID,LID,LMIN,LMAX,LYST,LMST,G,DUR,LVL1,LVL2,LVL3,LVL4,LAT,LON,SPO,CNT; LVL2 is an invalid reading.
-        public const string Raw = "M1,L1,4,250,1700000000000,5000,5123,100,1000,-999,2000,3000,45.5,-73.5,60.5,42";
+        public const string Raw = "M1,L1,4,250,1700000000000,5000,5023,100,1000,-999,2000,3000,45.5,-73.5,60.5,42";
         const string Header = "MID,LID,EVENT,YEAR,DATE,TIME,LANE,POSITION,DISTANCE,FC,LAT,LON,SPEED,DMI,UTCMILSEC,METER,DIMINTERVAL";
 
         internal static string NewFolder()
@@ -25,9 +27,9 @@ namespace ALMSDataManager.Tests
             Assert.Equal(Header, lines[0]);
             var rows = lines.Skip(1).Select(l => l.Split(',')).ToArray();
             Assert.Equal(meters, string.Join(",", rows.Select(r => r[15])));
-            Assert.Equal("M1,-1,-1,2023,1115,071320.123,L1,L,1000", string.Join(",", rows[0].Take(9)));
-            Assert.Equal(1000 * 3.125e-5 * 100 * 0.092903, double.Parse(rows[0][9]), 12);
-            Assert.Equal("0,0,60.5,42,1700000000123,1,250", string.Join(",", rows[0].Skip(10)));
+            Assert.Equal("M1,-1,-1,2023,1115,071320.023,L1,L,1000", string.Join(",", rows[0].Take(9)));
+            Assert.Equal(1000 * 3.125e-5 * 100 * 0.092903, double.Parse(rows[0][9], CultureInfo.InvariantCulture), 12);
+            Assert.Equal("45.5,-73.5,60.5,42,1700000000023,1,250", string.Join(",", rows[0].Skip(10)));
             if (meters.Contains("2")) { Assert.Equal("-1", rows[1][9]); }
         }
 
@@ -54,6 +56,7 @@ namespace ALMSDataManager.Tests
             File.WriteAllText(raw, Raw + "\r\n");
             Ui.Run(form =>
             {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE"); // the csv keeps its "." and "," all the same
                 Ui.Get<CheckBox>(form, "cbKeep").Checked = keepInvalid;
                 Ui.SelectTimeZone(form, "Asia/Tokyo");
                 Assert.Equal(": Converted RUN1.TXT to " + folder, Ui.Click(form, "bConvert", Ui.Choose(raw))[1]);
@@ -90,12 +93,14 @@ namespace ALMSDataManager.Tests
         }
 
         [Fact]
-        public void DownloadAndResetNeedADevice()
+        public void DeviceJobsNeedADevice()
         {
             Ui.Run(form =>
             {
                 Assert.Equal(new[] { ": Not connected to a device!" }, Ui.Click(form, "bDownload"));
                 Assert.Equal(new[] { ": Not connected to a device!" }, Ui.Click(form, "bReset"));
+                Assert.Equal(new[] { ": Not connected to a device!" }, Ui.Click(form, "bSysInfo"));
+                Assert.Equal(new[] { ": Not connected to a device!" }, Ui.Click(form, "bDelete", Ui.Yes));
             });
         }
 
