@@ -382,7 +382,6 @@ namespace ALMSDataManager
                 double speed = Convert.ToDouble(values[14], CultureInfo.InvariantCulture);
                 int dmi = Convert.ToInt32(values[15]);
 
-                int[] pos = new int[2];
                 for (int i = 8; i <= 11; i++) // i: LVL1 - LVL4
                 {
                     string lane = "";
