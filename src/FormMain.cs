@@ -37,7 +37,7 @@ namespace ALMSDataManager
 
             for (int i = 0; i < cbTimeZone.Items.Count; i++)
             {
-                TimeZoneInfo tzi = (TimeZoneInfo)Convert.ChangeType(cbTimeZone.Items[i], typeof(TimeZoneInfo));
+                TimeZoneInfo tzi = (TimeZoneInfo)cbTimeZone.Items[i];
                 if (tzi.StandardName == currentTimeZone.StandardName) { cbTimeZone.SelectedIndex = i; }
 
             }
@@ -239,7 +239,7 @@ namespace ALMSDataManager
                 }
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -317,8 +317,7 @@ namespace ALMSDataManager
                         string line = "";
                         while ((line = sr.ReadLine()) != null)
                         {
-                            List<string> convertedLines = new List<string>();
-                            convertedLines = ConvertLine(line, tzi, keepInvalid);
+                            List<string> convertedLines = ConvertLine(line, tzi, keepInvalid);
                             if (convertedLines.Count > 0)
                             {
                                 foreach (string convertedLine in convertedLines)
@@ -337,7 +336,7 @@ namespace ALMSDataManager
                 blnConverted = true;
 
             }
-            catch (Exception err)
+            catch (Exception)
             {
                 blnConverted = false;
 
@@ -461,7 +460,7 @@ namespace ALMSDataManager
 
                             if (!cbDownloadOnly.Checked)
                             {
-                                TimeZoneInfo tzi = (TimeZoneInfo)Convert.ChangeType(cbTimeZone.SelectedItem, typeof(TimeZoneInfo));
+                                TimeZoneInfo tzi = (TimeZoneInfo)cbTimeZone.SelectedItem;
 
                                 lStatus.Text = "Converting  " + fileName;
                                 if (!DataConvert(outputFile, outputFolder, tzi, cbKeep.Checked))
@@ -537,7 +536,7 @@ namespace ALMSDataManager
         {
             using (OpenFileDialog openFileDialog = new OpenFileDialog())
             {
-                openFileDialog.InitialDirectory = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 openFileDialog.Filter = "txt files (*.txt)|*.txt|All files (*.*)|*.*";
                 openFileDialog.FilterIndex = 1;
                 openFileDialog.RestoreDirectory = true;
@@ -549,7 +548,7 @@ namespace ALMSDataManager
                     string fileFolder = Path.GetDirectoryName(fileName);
                     string shortFileName = Path.GetFileName(fileName);
 
-                    TimeZoneInfo tzi = (TimeZoneInfo)Convert.ChangeType(cbTimeZone.SelectedItem, typeof(TimeZoneInfo));
+                    TimeZoneInfo tzi = (TimeZoneInfo)cbTimeZone.SelectedItem;
 
                     lStatus.Text = "Converting  " + shortFileName;
                     if (DataConvert(fileName, fileFolder, tzi, cbKeep.Checked))
