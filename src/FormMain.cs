@@ -368,7 +368,7 @@ namespace ALMSDataManager
                 string yyyy = dt.Year.ToString();
                 string mm = dt.Month.ToString();
                 string dd = dt.Day.ToString();
-                string yyyymmdd = mm.PadLeft(2, '0') + dd.PadLeft(2, '0');
+                string mmdd = mm.PadLeft(2, '0') + dd.PadLeft(2, '0');
 
                 string hour = dt.Hour.ToString();
                 string minute = dt.Minute.ToString();
@@ -394,7 +394,7 @@ namespace ALMSDataManager
                     {// Preserve all lines include -999 value
                         // for surveyor use to locate LED lights
 
-                        convertedLine = mID + ",-1,-1," + yyyy + "," + yyyymmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString(CultureInfo.InvariantCulture) + "," +
+                        convertedLine = mID + ",-1,-1," + yyyy + "," + mmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString(CultureInfo.InvariantCulture) + "," +
                             lat.ToString(CultureInfo.InvariantCulture) + "," + lon.ToString(CultureInfo.InvariantCulture) + "," +
                             speed.ToString(CultureInfo.InvariantCulture) + "," + dmi.ToString() + "," + utcMilSec.ToString()
                             + "," + (i - 7).ToString() + "," + lvlLMAX.ToString();
@@ -407,7 +407,7 @@ namespace ALMSDataManager
                     {
                         if (fc >= 0)
                         {
-                            convertedLine = mID + ",-1,-1," + yyyy + "," + yyyymmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString(CultureInfo.InvariantCulture) + "," +
+                            convertedLine = mID + ",-1,-1," + yyyy + "," + mmdd + "," + time + "," + lID + "," + lane + "," + distance.ToString() + "," + fc.ToString(CultureInfo.InvariantCulture) + "," +
                                 lat.ToString(CultureInfo.InvariantCulture) + "," + lon.ToString(CultureInfo.InvariantCulture) + "," +
                                 speed.ToString(CultureInfo.InvariantCulture) + "," + dmi.ToString() + "," + utcMilSec.ToString()
                                 + "," + (i - 7).ToString() + "," + lvlLMAX.ToString();
@@ -423,15 +423,15 @@ namespace ALMSDataManager
             // from ALMS Software Design Documents V1 - Firmware
             // FC = 3.125 * 10^-5 * VOUT * VTL * 0.092903
             // All input, VOUT is the ADC reading, VTL is the ADC LSB Scale (Volt/ADC code) 3.125 * 10^-5
-            double lux = -1;
+            double fc = -1;
             double lsbVoltage = 3.125 * Math.Pow(10, -5);
             double lux2ftc = 0.092903;
             if (val >= 0)
             {
-                lux = val * lsbVoltage * volToLux * lux2ftc;
+                fc = val * lsbVoltage * volToLux * lux2ftc;
             }
 
-            return lux;
+            return fc;
         }
 
         private void bDownload_Click(object sender, EventArgs e)
